@@ -129,8 +129,8 @@ namespace PAC_File_Changer
         {
             // The trailing separator makes the prefix test reject sibling folders. For example,
             // "C:\out2\a" does not match "C:\out\".
-            string basePath = Path.GetFullPath(dirPath + "\\");
-            string fullPath = Path.GetFullPath(dirPath + "\\" + fileName);
+            string basePath = Path.GetFullPath(dirPath + Path.DirectorySeparatorChar);
+            string fullPath = Path.GetFullPath(dirPath + Path.DirectorySeparatorChar + fileName);
             if (!fullPath.StartsWith(basePath, StringComparison.OrdinalIgnoreCase))
                 throw new IOException("File name points outside the extraction folder: " + fileName);
             return fullPath;

@@ -134,8 +134,8 @@ namespace PAC_File_Changer
 
         private static string GetExtractPath(string dirPath, string fileName)
         {
-            string basePath = Path.GetFullPath(dirPath + "\\");
-            string fullPath = Path.GetFullPath(dirPath + "\\" + fileName);
+            string basePath = Path.GetFullPath(dirPath + Path.DirectorySeparatorChar);
+            string fullPath = Path.GetFullPath(dirPath + Path.DirectorySeparatorChar + fileName);
             if (!fullPath.StartsWith(basePath, StringComparison.OrdinalIgnoreCase))
                 throw new IOException("File name points outside the extraction folder: " + fileName);
             return fullPath;
