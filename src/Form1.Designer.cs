@@ -95,6 +95,7 @@ namespace PAC_File_Changer
             // 
             resources.ApplyResources(this.extractToolStripMenuItem1, "extractToolStripMenuItem1");
             this.extractToolStripMenuItem1.Name = "extractToolStripMenuItem1";
+            this.extractToolStripMenuItem1.Click += new System.EventHandler(this.btnExtract_Click);
             // 
             // menuStrip1
             // 
