@@ -91,33 +91,32 @@ namespace PAC_File_Changer
                 foreach (File f in Files)
                 {
                     FileInfo extractedFile = new FileInfo(GetExtractPath(dirPath, f.FileName));
-                    FileStream extractStream = extractedFile.Create();
-                    int remains = f.FileSize;
-
-                    byte[] buffer = new byte[16384];
-                    pacStream.Position = f.Offset;
-
-                    while (remains != 0)
+                    using (FileStream extractStream = extractedFile.Create())
                     {
-                        if (remains < 16384)
+                        int remains = f.FileSize;
+
+                        byte[] buffer = new byte[16384];
+                        pacStream.Position = f.Offset;
+
+                        while (remains != 0)
                         {
-                            extractStream.Write(buffer, 0, pacStream.Read(buffer, 0, remains));
-                            remains = 0;
-                        }
-                        else
-                        {
-                            extractStream.Write(buffer, 0, pacStream.Read(buffer, 0, 16384));
-                            remains -= 16384;
+                            if (remains < 16384)
+                            {
+                                extractStream.Write(buffer, 0, pacStream.Read(buffer, 0, remains));
+                                remains = 0;
+                            }
+                            else
+                            {
+                                extractStream.Write(buffer, 0, pacStream.Read(buffer, 0, 16384));
+                                remains -= 16384;
+                            }
                         }
                     }
-
-                    extractStream.Close();
                 }
             }
-            catch (Exception e)
+            finally
             {
                 pacStream.Close();
-                throw e;
             }
         }
 
@@ -147,9 +146,9 @@ namespace PAC_File_Changer
             try
             {
                 pacReader = new FileStream(FilePath, FileMode.Open);
-                // The temporary file is relative to the current working directory, not to the
-                // archive's folder.
-                pacWriter = new FileStream("temp.tmp", FileMode.Create);
+                // The temporary file lies beside the archive, so that the swap below stays on one
+                // volume whatever the working directory.
+                pacWriter = new FileStream(FilePath + ".tmp", FileMode.Create);
                 // ASCII encoding makes each char of a name one byte. The padding count below
                 // depends on this.
                 BinaryWriter bw = new BinaryWriter(pacWriter, System.Text.Encoding.ASCII);
@@ -191,10 +190,9 @@ namespace PAC_File_Changer
 
                     if (f.Id == file.Id)
                     {
-                        FileStream repFStream = new FileStream(filePath, FileMode.Open);
-                        while (repFStream.Position != repFStream.Length)
-                            pacWriter.Write(buffer, 0, repFStream.Read(buffer, 0, 16384));
-                        repFStream.Close();
+                        using (FileStream repFStream = new FileStream(filePath, FileMode.Open))
+                            while (repFStream.Position != repFStream.Length)
+                                pacWriter.Write(buffer, 0, repFStream.Read(buffer, 0, 16384));
                     }
                     else
                     {
@@ -237,18 +235,20 @@ namespace PAC_File_Changer
 
                 // Swaps the rebuilt file into place and keeps the previous archive as a .bak file
                 // next to it.
-                System.IO.File.Replace(new FileInfo("temp.tmp").FullName, FilePath, FilePath + ".bak");
-                System.IO.File.Delete("temp.tmp");
+                System.IO.File.Replace(new FileInfo(FilePath + ".tmp").FullName, FilePath, FilePath + ".bak");
             }
-            catch (Exception e)
+            finally
             {
-                throw e;
+                if (pacReader != null)
+                    pacReader.Close();
+                if (pacWriter != null)
+                {
+                    pacWriter.Close();
+                    // After a successful swap the temporary file is gone. After a failure this
+                    // removes it.
+                    System.IO.File.Delete(FilePath + ".tmp");
+                }
             }
-
-            if (pacReader != null)
-                pacReader.Close();
-            if (pacWriter != null)
-                pacWriter.Close();
         }
 
         /// <summary>

@@ -42,7 +42,8 @@ namespace PAC_File_Changer.Tests
             Directory.CreateDirectory(Path.Combine(dir, "sub"));
             System.IO.File.WriteAllText(Path.Combine(dir, "sub", "two.bin"), "a new body for two, longer than before");
 
-            Assert.Contains("Replacing... done!", Pac.Run(dir, "game.pac -replace sub/two.bin"));
+            // Run from another volume than the archive's, so the rebuilt archive must not be made there.
+            Assert.Contains("Replacing... done!", Pac.Run("/dev/shm", pac + " -replace " + dir + "/sub/two.bin"));
 
             Assert.Equal(original, System.IO.File.ReadAllBytes(pac + ".bak"));
             new FileHeader(pac).ExtractAllFiles(dir);

@@ -33,5 +33,21 @@ namespace PAC_File_Changer.Tests
             Assert.Throws<IOException>(() => new FileHeader(pac).ExtractAllFiles(Path.Combine(dir, "out")));
             Assert.False(System.IO.File.Exists(Path.Combine(dir, "out2", "evil.txt")));
         }
+
+        [Fact]
+        public void ExtractAndAFailedReplaceLeaveTheArchiveFreeForTheNextReplace()
+        {
+            string dir = Pac.NewFolder();
+            string pac = Path.Combine(dir, "game.pac");
+            Pac.Write(pac, "one.txt", "hello", "two.bin", "bravo");
+            FileHeader header = new FileHeader(pac);
+
+            header.ExtractAllFiles(dir);
+            System.IO.File.WriteAllText(Path.Combine(dir, "two.bin"), "new body");
+            Assert.Throws<FileNotFoundException>(() => header.Replace(header.Files[1], Path.Combine(dir, "missing.bin")));
+            header.Replace(header.Files[1], Path.Combine(dir, "two.bin"));
+
+            Assert.Equal(8, new FileHeader(pac).Files[1].FileSize);
+        }
     }
 }
