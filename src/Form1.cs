@@ -50,6 +50,8 @@ namespace PAC_File_Changer
             }
             catch (Exception e)
             {
+                extractToolStripMenuItem.Enabled = false;
+                grdFiles.ContextMenuStrip = null;
                 filePath = "";
                 header = null;
                 MessageBox.Show(e.Message, "*_*",
@@ -96,29 +98,29 @@ namespace PAC_File_Changer
                 foreach (File f in header.Files)
                 {
                     FileInfo extractedFile = new FileInfo(GetExtractPath(fbd.SelectedPath, f.FileName));
-                    FileStream extractStream = extractedFile.Create();
-                    int remains = f.FileSize;
-
-                    byte[] buffer = new byte[16384];
-                    pacStream.Position = f.Offset;
-
-                    // Assumes each read returns the full count requested. A shorter read is never
-                    // retried.
-                    while (remains != 0)
+                    using (FileStream extractStream = extractedFile.Create())
                     {
-                        if (remains < 16384)
+                        int remains = f.FileSize;
+
+                        byte[] buffer = new byte[16384];
+                        pacStream.Position = f.Offset;
+
+                        // Assumes each read returns the full count requested. A shorter read is never
+                        // retried.
+                        while (remains != 0)
                         {
-                            extractStream.Write(buffer, 0, pacStream.Read(buffer, 0, remains));
-                            remains = 0;
-                        }
-                        else
-                        {
-                            extractStream.Write(buffer, 0, pacStream.Read(buffer, 0, 16384));
-                            remains -= 16384;
+                            if (remains < 16384)
+                            {
+                                extractStream.Write(buffer, 0, pacStream.Read(buffer, 0, remains));
+                                remains = 0;
+                            }
+                            else
+                            {
+                                extractStream.Write(buffer, 0, pacStream.Read(buffer, 0, 16384));
+                                remains -= 16384;
+                            }
                         }
                     }
-
-                    extractStream.Close();
                 }
                 System.Diagnostics.Process.Start("explorer.exe", string.Format("\"{0}\"", fbd.SelectedPath));
             }
@@ -147,10 +149,12 @@ namespace PAC_File_Changer
             ofd.Title = "Select a replacing file";
             string extension = (string)grdFiles.SelectedRows[0].Cells[0].Value;
 
-            // Throws when the selected name has no dot, because IndexOf returns -1 and
-            // Substring(-1) is invalid.
-            extension = extension.Substring(extension.IndexOf('.'));
-            ofd.Filter = string.Format("{0}-files|*{1}", extension.ToUpper().Substring(1), extension);
+            // A name without a dot gets no filter, so the dialog shows every file.
+            if (extension.IndexOf('.') != -1)
+            {
+                extension = extension.Substring(extension.IndexOf('.'));
+                ofd.Filter = string.Format("{0}-files|*{1}", extension.ToUpper().Substring(1), extension);
+            }
 
             ofd.ShowDialog();
         }
@@ -165,8 +169,11 @@ namespace PAC_File_Changer
             ofd.Title = "Select a replacing file";
             string extension = (string)grdFiles.SelectedRows[0].Cells[0].Value;
 
-            extension = extension.Substring(extension.IndexOf('.'));
-            ofd.Filter = string.Format("{0}-files|*{1}", extension.ToUpper().Substring(1), extension);
+            if (extension.IndexOf('.') != -1)
+            {
+                extension = extension.Substring(extension.IndexOf('.'));
+                ofd.Filter = string.Format("{0}-files|*{1}", extension.ToUpper().Substring(1), extension);
+            }
 
             if (ofd.ShowDialog() != DialogResult.OK)
                 return;
@@ -176,9 +183,9 @@ namespace PAC_File_Changer
             try
             {
                 pacStream = new FileStream(filePath, FileMode.Open);
-                // The temporary file is relative to the working directory, like in
-                // FileHeader.Replace.
-                tempStream = new FileStream("temp.tmp", FileMode.Create);
+                // The temporary file lies beside the archive, like in FileHeader.Replace, so that the
+                // swap stays on one volume.
+                tempStream = new FileStream(filePath + ".tmp", FileMode.Create);
                 BinaryWriter bw = new BinaryWriter(tempStream, System.Text.Encoding.ASCII);
                 FileHeader newHeader = (FileHeader)header.Clone();
                 // This stays -1 if no row name matches. The new entry then gets Id -1.
@@ -237,10 +244,9 @@ namespace PAC_File_Changer
                     // the chosen file.
                     if (f.Id == id)
                     {
-                        FileStream repFStream = new FileStream(ofd.FileName, FileMode.Open);
-                        while (repFStream.Position != repFStream.Length)
-                            tempStream.Write(buffer, 0, repFStream.Read(buffer, 0, 16384));
-                        repFStream.Close();
+                        using (FileStream repFStream = new FileStream(ofd.FileName, FileMode.Open))
+                            while (repFStream.Position != repFStream.Length)
+                                tempStream.Write(buffer, 0, repFStream.Read(buffer, 0, 16384));
                     }
                     else
                     {
@@ -280,8 +286,9 @@ namespace PAC_File_Changer
                 tempStream.Close();
                 bw.Close();
 
-                // The in-memory header is switched to the new one before the disk swap. If the
-                // swap fails, the grid shows a layout that is not on disk.
+                // The previous archive is kept as filePath + ".bak". The in-memory header is switched
+                // to the new one only after the disk swap, so a failed swap leaves the grid as it was.
+                System.IO.File.Replace(new FileInfo(filePath + ".tmp").FullName, filePath, filePath + ".bak");
                 header = newHeader;
 
                 grdFiles.Rows.Clear();
@@ -294,9 +301,6 @@ namespace PAC_File_Changer
                     });
 
                 ofd.FileName = "";
-                // The previous archive is kept as filePath + ".bak".
-                System.IO.File.Replace(new FileInfo("temp.tmp").FullName, filePath, filePath + ".bak");
-                System.IO.File.Delete("temp.tmp");
                 MessageBox.Show("Files successfully replaced!", "*_*",
                     MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
@@ -309,7 +313,11 @@ namespace PAC_File_Changer
             if (pacStream != null)
                 pacStream.Close();
             if (tempStream != null)
+            {
                 tempStream.Close();
+                // After a successful swap the temporary file is gone. After a failure this removes it.
+                System.IO.File.Delete(filePath + ".tmp");
+            }
         }
 
         private void toolStripMenuItem1_Click(object sender, EventArgs e)
@@ -327,7 +335,8 @@ namespace PAC_File_Changer
 
         private void grdFiles_CellMouseDown(object sender, DataGridViewCellMouseEventArgs e)
         {
-            if (e.Button == MouseButtons.Right)
+            // Header cells give index -1 and select nothing.
+            if (e.Button == MouseButtons.Right && e.RowIndex >= 0 && e.ColumnIndex >= 0)
             {
                 // A right click selects the row under the cursor, so that the context menu acts on
                 // that row.
