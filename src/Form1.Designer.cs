@@ -19,14 +19,14 @@ namespace PAC_File_Changer
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Form1));
             System.Windows.Forms.DataGridViewCellStyle offsetCellStyle = new System.Windows.Forms.DataGridViewCellStyle();
             this.grdFiles = new System.Windows.Forms.DataGridView();
-            this.txtMName = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.txtName = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.txtSize = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.txtOffset = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.conGrid = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.ReplaceToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.extractToolStripMenuItem1 = new System.Windows.Forms.ToolStripMenuItem();
             this.menuStrip1 = new System.Windows.Forms.MenuStrip();
-            this.toolStripMenuItem1 = new System.Windows.Forms.ToolStripMenuItem();
+            this.openToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.extractToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.aboutToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             ((System.ComponentModel.ISupportInitialize)(this.grdFiles)).BeginInit();
@@ -45,7 +45,7 @@ namespace PAC_File_Changer
             this.grdFiles.AutoSizeRowsMode = System.Windows.Forms.DataGridViewAutoSizeRowsMode.DisplayedCells;
             this.grdFiles.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
             this.grdFiles.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
-            this.txtMName,
+            this.txtName,
             this.txtSize,
             this.txtOffset});
             resources.ApplyResources(this.grdFiles, "grdFiles");
@@ -57,11 +57,11 @@ namespace PAC_File_Changer
             this.grdFiles.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
             this.grdFiles.CellMouseDown += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.grdFiles_CellMouseDown);
             // 
-            // txtMName
+            // txtName
             // 
-            resources.ApplyResources(this.txtMName, "txtMName");
-            this.txtMName.Name = "txtMName";
-            this.txtMName.ReadOnly = true;
+            resources.ApplyResources(this.txtName, "txtName");
+            this.txtName.Name = "txtName";
+            this.txtName.ReadOnly = true;
             // 
             // txtSize
             // 
@@ -82,7 +82,7 @@ namespace PAC_File_Changer
             this.conGrid.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.ReplaceToolStripMenuItem,
             this.extractToolStripMenuItem1});
-            this.conGrid.Name = "contextMenuStrip1";
+            this.conGrid.Name = "conGrid";
             resources.ApplyResources(this.conGrid, "conGrid");
             // 
             // ReplaceToolStripMenuItem
@@ -100,18 +100,18 @@ namespace PAC_File_Changer
             // menuStrip1
             // 
             this.menuStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.toolStripMenuItem1,
+            this.openToolStripMenuItem,
             this.extractToolStripMenuItem,
             this.aboutToolStripMenuItem});
             resources.ApplyResources(this.menuStrip1, "menuStrip1");
             this.menuStrip1.Name = "menuStrip1";
             // 
-            // toolStripMenuItem1
+            // openToolStripMenuItem
             // 
-            resources.ApplyResources(this.toolStripMenuItem1, "toolStripMenuItem1");
-            this.toolStripMenuItem1.Image = global::PAC_File_Changer.Properties.Resources.open_icon;
-            this.toolStripMenuItem1.Name = "toolStripMenuItem1";
-            this.toolStripMenuItem1.Click += new System.EventHandler(this.toolStripMenuItem1_Click);
+            resources.ApplyResources(this.openToolStripMenuItem, "openToolStripMenuItem");
+            this.openToolStripMenuItem.Image = global::PAC_File_Changer.Properties.Resources.open_icon;
+            this.openToolStripMenuItem.Name = "openToolStripMenuItem";
+            this.openToolStripMenuItem.Click += new System.EventHandler(this.openToolStripMenuItem_Click);
             // 
             // extractToolStripMenuItem
             // 
@@ -145,11 +145,11 @@ namespace PAC_File_Changer
         }
 
         private System.Windows.Forms.DataGridView grdFiles;
-        private System.Windows.Forms.DataGridViewTextBoxColumn txtMName;
+        private System.Windows.Forms.DataGridViewTextBoxColumn txtName;
         private System.Windows.Forms.DataGridViewTextBoxColumn txtSize;
         private System.Windows.Forms.DataGridViewTextBoxColumn txtOffset;
         private System.Windows.Forms.MenuStrip menuStrip1;
-        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem1;
+        private System.Windows.Forms.ToolStripMenuItem openToolStripMenuItem;
         private System.Windows.Forms.ContextMenuStrip conGrid;
         private System.Windows.Forms.ToolStripMenuItem ReplaceToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem extractToolStripMenuItem;

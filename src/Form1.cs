@@ -320,7 +320,7 @@ namespace PAC_File_Changer
             }
         }
 
-        private void toolStripMenuItem1_Click(object sender, EventArgs e)
+        private void openToolStripMenuItem_Click(object sender, EventArgs e)
         {
             OpenFileDialog ofd = new OpenFileDialog();
 
