@@ -272,12 +272,12 @@ namespace PAC_File_Changer
             NameLength = maxLen;
             // Each entry is the name plus four ints, padded to 16. For example, NameLength 12
             // gives 28, which rounds to 32.
-            int countLength = NameLength + 16;
-            while (countLength % 16 != 0)
-                countLength++;
+            int entryLength = NameLength + 16;
+            while (entryLength % 16 != 0)
+                entryLength++;
             // The data starts after the 32-byte header and all the entries. For example, 3 entries
             // of 32 bytes give 128.
-            StartOffset = 32 + Files.Count * countLength;
+            StartOffset = 32 + Files.Count * entryLength;
 
             Files[0].Offset = StartOffset;
             for (int i = 1; i < Files.Count; i++)

@@ -134,11 +134,11 @@ namespace PAC_File_Changer
                 fileName = replacePath.Substring(replacePath.LastIndexOf('\\') + 1);
 
             // The replacing file must have the same name as an entry. The first match is used.
-            IEnumerable<File> ok = header.Files.Where(f => f.FileName.Equals(fileName));
-            if (ok.ToList().Count == 0)
+            IEnumerable<File> matches = header.Files.Where(f => f.FileName.Equals(fileName));
+            if (matches.ToList().Count == 0)
                 throw new ArgumentException("File names mismatch!");
 
-            File fileToReplace = ok.ToList()[0];
+            File fileToReplace = matches.ToList()[0];
 
             try
             {
