@@ -25,7 +25,7 @@ namespace PAC_File_Changer
             // The copy has no FileHeader back-reference.
             return new File
             {
-                FileName = (string)FileName.Clone(),
+                FileName = FileName,
                 Id = Id,
                 Offset = Offset,
                 FileSize = FileSize

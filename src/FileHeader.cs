@@ -157,7 +157,7 @@ namespace PAC_File_Changer
 
                 // Only the size changes here. The entry keeps its stored name, so its table slot
                 // and Id order are unchanged.
-                newHeader.Files.Where(f => f.Id == file.Id).ToList()[0].FileSize = (int)replacingFile.Length;
+                newHeader.Files.First(f => f.Id == file.Id).FileSize = (int)replacingFile.Length;
                 newHeader.RecalculateValues();
 
                 bw.Write(newHeader.MagicWord.ToCharArray());
@@ -302,7 +302,7 @@ namespace PAC_File_Changer
             foreach (File f in Files)
                 cloned.Files.Add((File)f.Clone());
             cloned.FileSize = FileSize;
-            cloned.MagicWord = (string)MagicWord.Clone();
+            cloned.MagicWord = MagicWord;
             cloned.NameLength = NameLength;
             cloned.StartOffset = StartOffset;
             cloned.FilePath = FilePath;

@@ -15,7 +15,7 @@ namespace PAC_File_Changer
         {
             // Any argument starting with "-" selects console mode. This includes "-help" in any
             // position.
-            bool cmd = System.Environment.GetCommandLineArgs().ToList().Where(a => a.StartsWith("-")).ToList().Count != 0;
+            bool cmd = System.Environment.GetCommandLineArgs().Any(a => a.StartsWith("-"));
             
             if (!cmd)
             {
@@ -135,10 +135,10 @@ namespace PAC_File_Changer
 
             // The replacing file must have the same name as an entry. The first match is used.
             IEnumerable<File> matches = header.Files.Where(f => f.FileName.Equals(fileName));
-            if (matches.ToList().Count == 0)
+            if (!matches.Any())
                 throw new ArgumentException("File names mismatch!");
 
-            File fileToReplace = matches.ToList()[0];
+            File fileToReplace = matches.First();
 
             try
             {
