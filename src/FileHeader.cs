@@ -100,15 +100,15 @@ namespace PAC_File_Changer
 
                         while (remains != 0)
                         {
-                            if (remains < 16384)
+                            if (remains < buffer.Length)
                             {
                                 extractStream.Write(buffer, 0, pacStream.Read(buffer, 0, remains));
                                 remains = 0;
                             }
                             else
                             {
-                                extractStream.Write(buffer, 0, pacStream.Read(buffer, 0, 16384));
-                                remains -= 16384;
+                                extractStream.Write(buffer, 0, pacStream.Read(buffer, 0, buffer.Length));
+                                remains -= buffer.Length;
                             }
                         }
                     }
@@ -192,7 +192,7 @@ namespace PAC_File_Changer
                     {
                         using (FileStream repFStream = new FileStream(filePath, FileMode.Open))
                             while (repFStream.Position != repFStream.Length)
-                                pacWriter.Write(buffer, 0, repFStream.Read(buffer, 0, 16384));
+                                pacWriter.Write(buffer, 0, repFStream.Read(buffer, 0, buffer.Length));
                     }
                     else
                     {
@@ -211,15 +211,15 @@ namespace PAC_File_Changer
 
                         while (bytesRemain > 0)
                         {
-                            if (bytesRemain < 16384)
+                            if (bytesRemain < buffer.Length)
                             {
                                 pacWriter.Write(buffer, 0, pacReader.Read(buffer, 0, bytesRemain));
                                 bytesRemain = 0;
                             }
                             else
                             {
-                                pacWriter.Write(buffer, 0, pacReader.Read(buffer, 0, 16384));
-                                bytesRemain -= 16384;
+                                pacWriter.Write(buffer, 0, pacReader.Read(buffer, 0, buffer.Length));
+                                bytesRemain -= buffer.Length;
                             }
                         }
                     }
